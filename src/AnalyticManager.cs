@@ -2,9 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using Analytics;
 using MATSDK;
-using Talrinix.Utils.MoneyFormat;
+using Herocraft.Utils.MoneyFormat;
 using System;
-using Ext;
 
 public class AnalyticManager
 {

@@ -119,7 +119,7 @@ public class SelectLevel : MonoBehaviour {
 				else {
 					lb.gameObject.SetActive(true);
 					lb.selectLevel = this;
-					lb.updateButton(currLvl, profile.openLevel, profile.getPlace(currLvl));
+					lb.updateButton(currLvl, profile.lastOpenLevel, profile.getPlace(currLvl));
 					currLvl ++;
 				}
 			}
