@@ -1,0 +1,3 @@
+public class AchieveState {
+	public bool obtained;
+}
