@@ -370,11 +370,17 @@ public class GameTests
 	}
 
 	[Fact]
-	public void Job19_PaidPurchaseOwnsTheSuperBugAndClosesBothDialogs()
+	public void Job19_UnpaidChangesNothingAndPaidOwnsTheSuperBug()
 	{
 		InLevel(6, 7);
 		ShowDialog<FailDialog>();
 		Click("superBugBtn");
+		Click("buyBtn");
+		Scenes.Frames(2);
+		Assert.Contains("Purchase com.herocraft.bugs.superbug", Core.requests);
+		Assert.False(Profile.LoadProfile().superBug);
+		Assert.NotNull(Scenes.Find("BuyDialog"));
+
 		ProfileManager.AnswerPaid(true);
 		Click("buyBtn");
 		Scenes.Frames(2);
@@ -392,17 +398,11 @@ public class GameTests
 	}
 
 	[Fact]
-	public void BuyDialog_UnpaidChangesNothingAndNoConnectionShowsItsDialog()
+	public void BuyDialog_WithoutConnectionShowsItsDialog()
 	{
 		InLevel(6, 7);
 		ShowDialog<FailDialog>();
 		Click("superBugBtn");
-		Click("buyBtn");
-		Scenes.Frames(2);
-		Assert.Contains("Purchase com.herocraft.bugs.superbug", Core.requests);
-		Assert.False(Profile.LoadProfile().superBug);
-		Assert.NotNull(Scenes.Find("BuyDialog"));
-
 		Internet.inetExist = false;
 		Click("buyBtn");
 		Assert.NotNull(Scenes.Find("NotInetDialog"));
