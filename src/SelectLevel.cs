@@ -44,7 +44,7 @@ public class SelectLevel : MonoBehaviour {
 		// Sixteen levels per page; a value of 20 lands on page 1.
 		page = maxShow / 16;
 		// Zero-based index of the last page; with 40 levels this gives 2, i.e. three pages.
-		countPages = Mathf.RoundToInt((GamePrefs.instance.countLevels - 1) * 1f / 16f + 0.5f) - 1;
+		countPages = (GamePrefs.instance.countLevels - 1) / 16;
 		updateNavigateBtns ();
 		SoundManager.GetInstance ().PlayMusic (music);
 		BannersManager.ShowAdMobBanner();

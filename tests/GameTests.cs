@@ -246,6 +246,19 @@ public class GameTests
 		Assert.True(Scenes.Find("backBtn").GetComponent<SimpleButton>().disabled);
 		Scenes.Swipe(-100);
 		Assert.Equal("1", Number("btn1"));
+
+		GamePrefs.instance.countLevels = 33;
+		try {
+			Start(2);
+			Click("playBtn");
+			Click("nextBtn");
+			Assert.False(Scenes.Find("nextBtn").GetComponent<SimpleButton>().disabled);
+			Click("nextBtn");
+			Assert.Equal("33", Number("btn1"));
+			Assert.True(Scenes.Find("nextBtn").GetComponent<SimpleButton>().disabled);
+		} finally {
+			GamePrefs.instance.countLevels = 40;
+		}
 	}
 
 	[Fact]
