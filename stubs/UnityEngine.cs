@@ -203,7 +203,6 @@ namespace UnityEngine
 	{
 		public const float Rad2Deg = 57.29578f;
 		public static float Abs(float f) { return Math.Abs(f); }
-		// Half to even, as Unity rounds.
 	}
 
 	public static class Time
