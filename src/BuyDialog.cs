@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// CLASS
 public class BuyDialog : CommonDialog {
     static string bugPrice = "3$";
     public SimpleButton exitBtn, buyBtn;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// CLASS
 public class FailDialog : CommonDialog {
     const float CHECK_VIDEO_TIME = 1;
 
