@@ -124,8 +124,7 @@ public class FailDialog : CommonDialog {
         score2.text = Level.instance.place2Score + "";
         score3.text = Level.instance.place3Score + "";
 
-        int scores = Level.instance.stats.scores;
-        scoreGamer.text = scores + "";
+        scoreGamer.text = Level.instance.stats.scores + "";
 	}
 
     void ExtendBtns() {
